@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class CharacterController : MonoBehaviour
+{
+    public float speed = 10.0f;
+    public float sprintSpeed = 1000.0f;
+
+    private float translation;
+    private float straffe;
+
+    // Use this for initialization
+    void Start()
+    {
+        Cursor.lockState = CursorLockMode.Locked;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Shift selects sprintSpeed, otherwise speed. Scaling by deltaTime makes both units per
+        // second, independent of frame rate.
+        float speed2 = 1.0f;
+        if (Input.GetKey(KeyCode.LeftShift))
+        {
+            speed2 = sprintSpeed;
+        }
+        else
+        {
+            speed2 = speed;
+        }
+        translation = Input.GetAxis("Vertical") * speed2 * Time.deltaTime; //move forward
+        straffe = Input.GetAxis("Horizontal") * speed2 * Time.deltaTime;
+        transform.Translate(straffe, 0, translation);
+
+        // Escape frees the cursor; only Start locks it.
+        if (Input.GetKeyDown("escape"))
+        {
+            Cursor.lockState = CursorLockMode.None;
+        }
+    }
+}
