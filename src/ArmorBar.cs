@@ -17,7 +17,7 @@ public class ArmorBar : MonoBehaviour
     armorSlider = gameObject.GetComponent<Slider>();
     
     // Data Player
-    GetOwner.GetIndirectOwner(gameObject, out _player);
+    GetOwner.GetIndirectOwner(gameObject, ref _player);
     // The max is set after a frame end, presumably once the limit is known; until then the value
     // is clamped to the default max.
     StartCoroutine(SetMax());

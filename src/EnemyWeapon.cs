@@ -25,7 +25,7 @@ public class EnemyWeapon : MonoBehaviour
 
     private void Start()
     {
-        Utils.FilterName(gameObject);
+        Utils.Utils.FilterName(gameObject);
 
         // Stats and animator come from the owner, not the weapon object.
         _owner = Utils.GetOwner.GetDirectOwner(gameObject);
@@ -82,7 +82,7 @@ public class EnemyWeapon : MonoBehaviour
             {
                 if (gameObject.CompareTag("Enemy") || gameObject.CompareTag("Player"))
                 {
-                    if (Utils.ExistInList(_collided, gameObject))
+                    if (Utils.Utils.ExistInList(_collided, gameObject))
                     {
                         Debug.Log(_owner.name  + " attacked " + collision.gameObject.name);
 

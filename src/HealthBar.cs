@@ -9,7 +9,7 @@ public class HealthBar : MonoBehaviour
     void Start()
     {
         healthSlider = gameObject.GetComponent<Slider>();
-        Utils.GetOwner.GetIndirectOwner(gameObject, out _player);
+        Utils.GetOwner.GetIndirectOwner(gameObject, ref _player);
         healthSlider.maxValue = _player.GetMaxHealth();
         healthSlider.value = _player.GetHealth();
     }

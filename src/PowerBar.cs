@@ -11,7 +11,7 @@ public class PowerBar : MonoBehaviour
     void Start()
     {
         powerSlider = gameObject.GetComponent<Slider>();
-        Utils.GetOwner.GetIndirectOwner(gameObject, out _player);
+        Utils.GetOwner.GetIndirectOwner(gameObject, ref _player);
         // The maximum is read only at end of frame. Until then the slider keeps its own maximum,
         // and a Slider clamps its value to that range.
         StartCoroutine(SetMax());

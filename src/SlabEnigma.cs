@@ -28,8 +28,8 @@ public class SlabEnigma : MonoBehaviour
             _slabs.Add(transform.GetChild(i).gameObject);
         }
         
-        // Shuffle is an extension from Utils; the required order is this list order.
-        _slabs.Shuffle();
+        // Utils.Shuffle reorders the list in place; the required order is this list order.
+        Utils.Utils.Shuffle(_slabs);
     }
     
     public void Slabbed(GameObject slab)

@@ -10,7 +10,7 @@ public class StaminaBar : MonoBehaviour
     void Start()
     {
         staminaSlider = gameObject.GetComponent<Slider>();
-        Utils.GetOwner.GetIndirectOwner(gameObject, out _player);
+        Utils.GetOwner.GetIndirectOwner(gameObject, ref _player);
         // The maximum is set at end of frame. Until then the slider's own range clamps the first
         // value.
         StartCoroutine(SetMax());

@@ -3,9 +3,129 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+namespace Utils
+{
 public class Utils : MonoBehaviour
 {
     static System.Random rng = new System.Random();
+
+    public static GameObject[] AppendGameObjectsArrays(GameObject[] array1, GameObject[] array2)
+    {
+        GameObject[] product = new GameObject[array1.Length + array2.Length];
+        int i = 0;
+        
+        for(int ite = 0; ite < array1.Length; ++ite)
+        {
+            product[i] = array1[ite];
+            ++i;
+        }
+
+        for(int ite = 0; ite < array2.Length; ++ite)
+        {
+            product[i] = array2[ite];
+            ++i;
+        }
+
+        return product;
+    }
+
+    /// <summary>
+    /// Returns true when obj is not found, since i reaches count only if no element matched.
+    /// </summary>
+    public static bool ExistInList(List<GameObject> list, GameObject obj)
+    {
+        int i, count = list.Count;
+        for(i=0; i<count && list[i] != obj; i++)
+        {
+
+        }
+    
+        return i == count;
+    }
+
+    /// <summary>
+    /// Removes duplicates while keeping first-seen order; the cost is quadratic in the list length.
+    /// </summary>
+    public static List<GameObject> FilterGameObjectsList(List<GameObject> unfilteredList)
+    {
+        List<GameObject> filteredList = new List<GameObject>();
+
+        foreach(GameObject item in unfilteredList)
+        {
+            int count = filteredList.Count;
+            int i;
+            for(i=0; i<count && item != filteredList[i]; ++i)
+            {
+
+            }
+            if(i == count)
+            {
+            filteredList.Add(item);
+            }
+        }
+
+        return filteredList;
+    }
+
+    /// <summary>
+    /// Fisher–Yates shuffle: each position n takes a random element from 0..n, so every order is
+    /// equally likely.
+    /// </summary>
+    public static void Shuffle<T>(List<T> list){
+        int n = list.Count;
+
+        while(n>1)
+        {   
+            n--;
+            int k = rng.Next(n+1);
+            
+            T value = list[k];
+            list[k] = list[n];
+            list[n] = value;
+        }
+    }
+
+    public static void FilterName(GameObject obj)
+    {
+        obj.name = obj.name.Replace("(Clone)", "");
+    } 
+
+    /// <summary>
+    /// Returns null when there are no players; ties keep the first player reached.
+    /// </summary>
+    public static GameObject GetClosestPlayer(GameObject myGo, GetGameObjectsByTag gameObjectsByTag)
+    {
+        GameObject closestPlayer = null;
+        float distanceToGo = Mathf.Infinity;
+
+        foreach (GameObject player in gameObjectsByTag.GetPlayers())
+        {
+            float distance = Vector3.Distance(myGo.transform.position, player.transform.position);
+            if (distance < distanceToGo)
+            {
+                closestPlayer = player;
+                distanceToGo = distance;
+            }
+        }
+
+        return closestPlayer;
+    }
+
+    /// <summary>
+    /// Polls once per frame until a GameController exists, but the found object is never handed
+    /// back to the caller.
+    /// </summary>
+    public IEnumerator SearchGameController(){
+        GameObject gameController = null;
+
+        while(gameController == null)
+        {
+            gameController = GameObject.FindWithTag("GameController");
+            yield return new WaitForEndOfFrame();
+        }
+    }
+
+}
 
     public class GetOwner
     {
@@ -320,122 +440,6 @@ public class Utils : MonoBehaviour
             if(tries == 20) {
                 Debug.LogError(me.name + " has not been declared to GameResources.");
             }
-        }
-    }
-
-    public static GameObject[] AppendGameObjectsArrays(GameObject[] array1, GameObject[] array2)
-    {
-        GameObject[] product = new GameObject[array1.Length + array2.Length];
-        int i = 0;
-        
-        for(int ite = 0; ite < array1.Length; ++ite)
-        {
-            product[i] = array1[ite];
-            ++i;
-        }
-
-        for(int ite = 0; ite < array2.Length; ++ite)
-        {
-            product[i] = array2[ite];
-            ++i;
-        }
-
-        return product;
-    }
-
-    /// <summary>
-    /// Returns true when obj is not found, since i reaches count only if no element matched.
-    /// </summary>
-    public static bool ExistInList(List<GameObject> list, GameObject obj)
-    {
-        int i, count = list.Count;
-        for(i=0; i<count && list[i] != obj; i++)
-        {
-
-        }
-    
-        return i == count;
-    }
-
-    /// <summary>
-    /// Removes duplicates while keeping first-seen order; the cost is quadratic in the list length.
-    /// </summary>
-    public static List<GameObject> FilterGameObjectsList(List<GameObject> unfilteredList)
-    {
-        List<GameObject> filteredList = new List<GameObject>();
-
-        foreach(GameObject item in unfilteredList)
-        {
-            int count = filteredList.Count;
-            int i;
-            for(i=0; i<count && item != filteredList[i]; ++i)
-            {
-
-            }
-            if(i == count)
-            {
-            filteredList.Add(item);
-            }
-        }
-
-        return filteredList;
-    }
-
-    /// <summary>
-    /// Fisher–Yates shuffle: each position n takes a random element from 0..n, so every order is
-    /// equally likely.
-    /// </summary>
-    public static void Shuffle<T>(List<T> list){
-        int n = list.Count;
-
-        while(n>1)
-        {   
-            n--;
-            int k = rng.Next(n+1);
-            
-            T value = list[k];
-            list[k] = list[n];
-            list[n] = value;
-        }
-    }
-
-    public static void FilterName(GameObject obj)
-    {
-        obj.name = obj.name.Replace("(Clone)", "");
-    } 
-
-    /// <summary>
-    /// Returns null when there are no players; ties keep the first player reached.
-    /// </summary>
-    public static GameObject GetClosestPlayer(GameObject myGo, GetGameObjectsByTag gameObjectsByTag)
-    {
-        GameObject closestPlayer = null;
-        float distanceToGo = Mathf.Infinity;
-
-        foreach (GameObject player in gameObjectsByTag.GetPlayers())
-        {
-            float distance = Vector3.Distance(myGo.transform.position, player.transform.position);
-            if (distance < distanceToGo)
-            {
-                closestPlayer = player;
-                distanceToGo = distance;
-            }
-        }
-
-        return closestPlayer;
-    }
-
-    /// <summary>
-    /// Polls once per frame until a GameController exists, but the found object is never handed
-    /// back to the caller.
-    /// </summary>
-    public IEnumerator SearchGameController(){
-        GameObject gameController = null;
-
-        while(gameController == null)
-        {
-            gameController = GameObject.FindWithTag("GameController");
-            yield return new WaitForEndOfFrame();
         }
     }
 
