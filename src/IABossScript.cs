@@ -160,8 +160,22 @@ public class IABossScript : MonoBehaviour
         _attackingStatus = false;
     }
 
+    /// <summary>
+    /// As for the other enemies: the Rigidbody alone moves the body until it lands, and no attack starts meanwhile.
+    /// </summary>
     public IEnumerator Knock(GameObject knocker)
     {
-        yield break;
+        _knocked = true;
+        _attackingStatus = true;
+        animator.enabled = false;
+        agent.enabled = false;
+        yield return new WaitForEndOfFrame();
+        _rigidbody.AddExplosionForce(400, knocker.transform.position, 5000, 1);
+        grounded = false;
+        yield return new WaitUntil(() => grounded);
+        _knocked = false;
+        _attackingStatus = false;
+        animator.enabled = true;
+        agent.enabled = true;
     }
 }

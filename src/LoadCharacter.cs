@@ -12,6 +12,7 @@ public class LoadCharacter : MonoBehaviour
         // characterPrefabs.
         int selectedCharacter = PlayerPrefs.GetInt("selectedCharacter");
         GameObject prefab = characterPrefabs[selectedCharacter];
-        Instantiate(prefab, spawnPoint.position, Quaternion.identity);
+        // Named after its prefab, without "(Clone)", so that the boss finds it by name.
+        Utils.Utils.FilterName(Instantiate(prefab, spawnPoint.position, Quaternion.identity));
     }
 }

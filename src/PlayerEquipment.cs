@@ -210,8 +210,8 @@ public class PlayerEquipment : MonoBehaviour
     }
 
     /// <summary>
-    /// Only one totem is kept, and a second is ignored. At most three keys are kept, each placed at
-    /// a fixed slot chosen by the key count at pickup.
+    /// Only one totem is kept, and a second is ignored. At most three keys are kept, each counted once
+    /// and placed at a fixed slot chosen by the key count at pickup.
     /// </summary>
     public void PutOnBelt(GameObject item)
     {
@@ -228,7 +228,7 @@ public class PlayerEquipment : MonoBehaviour
         else if (item.CompareTag("Key"))
         {
             int _nbKeys = equippedKeys.Count;
-            if (_nbKeys < 3)
+            if (_nbKeys < 3 && !equippedKeys.Contains(item))
             {
                 equippedKeys.Add(item);
                 audiosource.Play();

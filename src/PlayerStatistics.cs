@@ -83,6 +83,10 @@ public class PlayerStatistics : MonoBehaviour, ICharacterStatistics
 
     private void OnDestroy()
     {
+        // Leaving the scene keeps this character's statistics and equipment for the next one.
+        SaveStatistics();
+        _playerEquipment.SaveEquipment();
+
         try
         {
             GameObject.FindWithTag("GameController").GetComponent<GetGameObjectsByTag>().RemovePlayer(this.gameObject);

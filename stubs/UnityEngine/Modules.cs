@@ -26,19 +26,13 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Audio
 {
+    /// <summary>The stand-in mixer shows each parameter it is set on the console.</summary>
     public class AudioMixer : Object
     {
-        private readonly Dictionary<string, float> _parameters = new Dictionary<string, float>();
-
         public bool SetFloat(string name, float value)
         {
-            _parameters[name] = value;
+            System.Console.WriteLine("[audio] " + this.name + " " + name + " = " + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return true;
-        }
-
-        public bool GetFloat(string name, out float value)
-        {
-            return _parameters.TryGetValue(name, out value);
         }
     }
 }

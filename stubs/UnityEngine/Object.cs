@@ -167,17 +167,9 @@ namespace UnityEngine
             return component;
         }
 
-        /// <summary>Calls the method on every MonoBehaviour of this object, with the value when one is given.</summary>
-        public void SendMessage(string methodName, object value = null)
+        public T[] GetComponents<T>()
         {
-            foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())
-            {
-                var method = Engine.FindMethod(behaviour.GetType(), methodName);
-                if (method != null)
-                {
-                    Engine.Call(behaviour, method, value);
-                }
-            }
+            return components.Where(c => !c.destroyed).OfType<T>().ToArray();
         }
 
         public static GameObject Find(string name)

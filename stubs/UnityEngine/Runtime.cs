@@ -121,6 +121,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        private static readonly Dictionary<int, string> Names = new Dictionary<int, string>();
         private Dictionary<int, bool> _bools = new Dictionary<int, bool>();
 
         public static int StringToHash(string name)
@@ -132,9 +133,13 @@ namespace UnityEngine
                 {
                     hash = (hash ^ c) * 16777619;
                 }
+                Names[hash] = name;
                 return hash;
             }
         }
+
+        /// <summary>The bools set so far, by name, as the Animator window lists them.</summary>
+        public string[] parameters => _bools.Select(p => Names[p.Key] + "=" + p.Value).ToArray();
 
         public bool GetBool(int id) => _bools.TryGetValue(id, out var value) && value;
 
@@ -276,24 +281,28 @@ namespace UnityEngine
         public static Resolution currentResolution { get; private set; } = resolutions[2];
         public static int width => currentResolution.width;
         public static int height => currentResolution.height;
-        public static bool fullScreen { get; set; } = true;
+        private static bool _fullScreen = true;
+
+        /// <summary>The stand-in display shows each change of mode on the console.</summary>
+        public static bool fullScreen
+        {
+            get => _fullScreen;
+            set => SetResolution(width, height, value);
+        }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             currentResolution = new Resolution { width = width, height = height, refreshRate = currentResolution.refreshRate };
-            fullScreen = fullscreen;
+            _fullScreen = fullscreen;
+            Console.WriteLine("[display] " + width + " x " + height + (fullscreen ? " fullscreen" : " windowed"));
         }
     }
 
     public static class QualitySettings
     {
-        private static int _level = 3;
-
-        public static int GetQualityLevel() => _level;
-
         public static void SetQualityLevel(int index)
         {
-            _level = index;
+            Console.WriteLine("[display] quality level " + index);
         }
     }
 
