@@ -84,7 +84,7 @@ public static class Program
 
     private static GameObject Named(string name)
     {
-        var found = Engine.Objects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        var found = Engine.Objects.Where(o => o.name == name).Reverse().OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
         if (found == null)
         {
             Console.WriteLine("No object named " + name);

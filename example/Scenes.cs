@@ -144,7 +144,7 @@ public static class Scenes
             Prefabs[room] = Make(room);
         }
 
-        Prefabs["Squelette"] = Enemy("Squelette", "Enemy", 10, 15, 2, 2, 2f, "Sword", 0.3f, 0.6f);
+        Prefabs["Squelette"] = Enemy("Squelette", "Enemy", 10, 15, 2, 2, 2f, "Blade", 0.3f, 0.6f);
         Prefabs["Golem"] = Enemy("Golem", "Boss", 60, 30, 5, 3, 3f, "Fist", 0.5f, 0.9f);
         Prefabs["Wizard"] = Enemy("Wizard", "Boss", 60, 25, 5, 3, 3f, "Staff", 0.5f, 0.9f);
 
@@ -359,7 +359,7 @@ public static class Scenes
         Make("GetPoint").AddComponent<GetPoint>().range = 5;
 
         Place("Sword", 1, 0.1f, 1);
-        Place("Round Shield", -3, 0.1f, 1);
+        Place("Round Shield", -3, 0.4f, 1);
         Place("Axe", 3, 0.1f, 0);
         Place("Chest", 6, 0, 0);
         Place("Totem", -6, 0, 0);

@@ -30,9 +30,9 @@ namespace UnityEngine
     {
         private static HashSet<string> _held = new HashSet<string>();
         private static HashSet<string> _previous = new HashSet<string>();
-        private static Vector3 _lastMouse;
+        private static Vector3 _lastMouse = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 
-        public static Vector3 mousePosition { get; private set; } = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        public static Vector3 mousePosition { get; private set; } = _lastMouse;
 
         public static void Hold(IEnumerable<string> keys)
         {
