@@ -74,15 +74,15 @@ public class DungeonTests
         Assert.Contains("isShieldAttacking=True", host.Field("Assassin", "Animator.parameters"));
         host.Do("mouse 1900 540");
         host.Do("1");
-        Assert.Contains("rotation=(0.000, 0.7", host.Inspect("Assassin"));
+        Assert.Equal(new[] { 0, 0.71, 0, 0.71 }, host.Rotation("Assassin"));
         // The free camera rig moves on the arrow and wasd keys and turns with the mouse.
         var rig = host.Position("FreeCamera");
         host.Do("10 w");
         Assert.True(Host.Distance(host.Position("FreeCamera"), rig) > 1);
-        var turned = host.Inspect("FreeCamera").Split("rotation=")[1].Split(' ')[0];
+        var turned = host.Rotation("FreeCamera");
         host.Do("mouse 1000 540");
         host.Do("1");
-        Assert.DoesNotContain(turned, host.Inspect("FreeCamera"));
+        Assert.NotEqual(turned, host.Rotation("FreeCamera"));
     }
 
     [Fact]
@@ -156,7 +156,7 @@ public class DungeonTests
         using var host = Dungeon();
         host.WalkTo("Assassin", 4, -2.2, 300, 0.2);
         host.Do("30");
-        Assert.Contains("rotation=(0.000, 0.000, 0.000, 1.000)", host.Inspect("DoorLocked"));
+        Assert.Equal(new double[] { 0, 0, 0, 1 }, host.Rotation("DoorLocked"));
         host.WalkTo("Assassin", 0, -4, 300);
         host.Do("30");
         Assert.Equal("[Key]", host.Field("Assassin", "PlayerEquipment.equippedKeys"));
@@ -164,11 +164,11 @@ public class DungeonTests
         host.Do("60");
         Assert.Equal("[]", host.Field("Assassin", "PlayerEquipment.equippedKeys"));
         Assert.False(host.Exists("Key"));
-        Assert.Contains("rotation=(0.000, 0.000, 0.707, 0.707)", host.Inspect("DoorLocked"));
+        Assert.Equal(new[] { 0, 0, 0.71, 0.71 }, host.Rotation("DoorLocked"));
         Assert.Equal("DoorUnlock", host.Field("DoorLocked", "AudioSource.lastOneShot"));
         host.WalkTo("Assassin", 9, -3, 300);
         host.Do("30");
-        Assert.Contains("rotation=(0.000, 0.000, 0.707, 0.707)", host.Inspect("Door"));
+        Assert.Equal(new[] { 0, 0, 0.71, 0.71 }, host.Rotation("Door"));
         Assert.Equal("DoorOpen", host.Field("Door", "AudioSource.lastOneShot"));
     }
 
@@ -221,5 +221,70 @@ public class DungeonTests
         Assert.False(host.Exists("SlabEnigma"));
         Assert.True(host.Exists("Chest(Clone)"));
         Assert.Equal("[Key(Clone)]", host.Field("Assassin", "PlayerEquipment.equippedKeys"));
+    }
+
+    /// <summary>Turns toward the skeleton with the mouse and walks at it until it is within the distance.</summary>
+    private static void Approach(Host host, double within)
+    {
+        for (int i = 0; i < 100 && Host.Distance(host.Position("Assassin"), host.Position("Squelette")) > within; i++)
+        {
+            host.Aim("Assassin", "Squelette");
+            host.Do("5 z");
+        }
+    }
+
+    [Fact]
+    public void EnemyPatrolsChasesAndHitsThroughArmorUnderItsHealthBar()
+    {
+        using var host = Dungeon();
+        var start = host.Position("Squelette");
+        host.Do("100");
+        Assert.NotEqual(start, host.Position("Squelette"));
+        Approach(host, 5);
+        for (int i = 0; i < 40 && host.Number("HealthBar", "Slider.value") == 100; i++)
+        {
+            host.Do("10");
+        }
+        Assert.Contains("Squelette attacked Assassin", host.Log);
+        Assert.Equal(100 - (15 - 5), host.Number("HealthBar", "Slider.value"));
+        host.Do("send Squelette TakeDamage 5");
+        host.Do("1");
+        Assert.Equal(10 - (5 - 2), host.Number("Slider", "Slider.value"));
+        // Turned half round from the player's camera (looking 8 down for 6 ahead), it faces that camera.
+        Assert.Equal(new[] { 0, 0.89, 0.45, 0 }, host.Rotation("AIHealthBar"));
+    }
+
+    [Fact]
+    public void ShieldKnocksAnEnemyUntilItLandsAndTheWeaponKillsIt()
+    {
+        using var host = Dungeon();
+        host.Do("1 e");
+        host.WalkTo("Assassin", -3, 1, 200);
+        host.Do("1 e");
+        Approach(host, 2.5);
+        bool knocked = false;
+        for (int i = 0; i < 100 && !knocked; i++)
+        {
+            host.Aim("Assassin", "Squelette");
+            host.Do(Host.Distance(host.Position("Assassin"), host.Position("Squelette")) < 2 ? "2 mouse 1" : "2");
+            knocked = host.Field("Squelette", "IAScript.grounded") == "False";
+        }
+        Assert.True(knocked);
+        Assert.Contains("Assassin shielded Squelette", host.Log);
+        host.Do("10");
+        Assert.True(host.Position("Squelette")[1] > 0.1);
+        host.Do("100");
+        Assert.Equal("True", host.Field("Squelette", "IAScript.grounded"));
+        Assert.Equal(0, host.Position("Squelette")[1], 2);
+        Approach(host, 3.5);
+        for (int i = 0; i < 100 && !host.Log.Contains("has died"); i++)
+        {
+            host.Aim("Assassin", "Squelette");
+            host.Do(Host.Distance(host.Position("Assassin"), host.Position("Squelette")) < 3 ? "2 mouse 0" : "2");
+        }
+        Assert.Contains("Assassin attacked Squelette", host.Log);
+        Assert.Contains("Squelette has died...", host.Log);
+        host.Do("160");
+        Assert.False(host.Exists("Squelette"));
     }
 }

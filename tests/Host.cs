@@ -129,6 +129,8 @@ public sealed class Host : IDisposable
 
     public double[] Position(string name) => Vector(Regex.Match(Inspect(name), @"position=\(([^)]*)\)").Groups[1].Value);
 
+    public double[] Rotation(string name) => Vector(Regex.Match(Inspect(name), @"rotation=\(([^)]*)\)").Groups[1].Value).Select(v => Math.Round(v, 2)).ToArray();
+
     public static double[] Vector(string text) => text.Trim('(', ')').Split(", ").Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
 
     public static double Distance(double[] a, double[] b) => Math.Sqrt(a.Zip(b, (x, y) => (x - y) * (x - y)).Sum());
@@ -148,6 +150,22 @@ public sealed class Host : IDisposable
             var keys = (dx > within ? "d," : dx < -within ? "q," : "") + (dz > within ? "z" : dz < -within ? "s" : "");
             Do("10 " + keys.TrimEnd(','));
         }
+    }
+
+    /// <summary>
+    /// Moves the mouse over the ground three steps from the character toward the target, as the character's camera
+    /// (8 up and 6 behind, looking at it) sees it.
+    /// </summary>
+    public void Aim(string character, string target)
+    {
+        var from = Position(character);
+        var to = Position(target);
+        double length = Math.Max(Math.Sqrt(Math.Pow(to[0] - from[0], 2) + Math.Pow(to[2] - from[2], 2)), 1e-3);
+        double dx = (to[0] - from[0]) * 3 / length;
+        double dz = (to[2] - from[2]) * 3 / length + 6;
+        double depth = 6.4 + 0.6 * dz;
+        double tan = Math.Tan(Math.PI / 6);
+        Do(string.Format(CultureInfo.InvariantCulture, "mouse {0:F1} {1:F1}", (dx / depth / (tan * 16 / 9) + 1) * 960, ((0.8 * dz - 4.8) / depth / tan + 1) * 540));
     }
 
     public void Dispose()
