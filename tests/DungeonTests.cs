@@ -273,6 +273,8 @@ public class DungeonTests
         Assert.Contains("Assassin shielded Squelette", host.Log);
         host.Do("10");
         Assert.True(host.Position("Squelette")[1] > 0.1);
+        // Stepping back, so that it cannot come down on the player.
+        host.Do("40 s");
         host.Do("100");
         Assert.Equal("True", host.Field("Squelette", "IAScript.grounded"));
         Assert.Equal(0, host.Position("Squelette")[1], 2);
@@ -286,5 +288,85 @@ public class DungeonTests
         Assert.Contains("Squelette has died...", host.Log);
         host.Do("160");
         Assert.False(host.Exists("Squelette"));
+    }
+
+    [Fact]
+    public void DeathDropsEverythingShowsTheEndMenuAndPlaysItsMusic()
+    {
+        using var host = Dungeon();
+        host.Do("1 e");
+        host.Do("send Assassin TakeDamage 30");
+        host.Do("1");
+        Assert.Equal(100 - (30 - 5), host.Number("HealthBar", "Slider.value"));
+        host.Do("5 g");
+        host.Do("1 g,h");
+        host.Do("1");
+        Assert.Equal(100, host.Number("HealthBar", "Slider.value"));
+        host.Do("100 s");
+        Assert.Equal("False", host.Field("Key", "Rigidbody.useGravity"));
+        host.Do("send Assassin Kill");
+        host.Do("2");
+        Assert.Equal("null", host.Field("Assassin", "PlayerEquipment.equippedWeapon"));
+        Assert.Equal("False", host.Field("Sword", "Weapon.owned"));
+        Assert.Equal("True", host.Field("Key", "Rigidbody.useGravity"));
+        Assert.Contains("isDead=True", host.Field("Assassin", "Animator.parameters"));
+        host.Do("60");
+        Assert.False(host.Active("Assassin"));
+        Assert.True(host.Active("EndMenu"));
+        Assert.False(host.Active("HUD"));
+        Assert.Equal("True", host.Field("DeathMusic", "AudioSource.isPlaying"));
+        Assert.Equal("False", host.Field("Music", "AudioSource.isPlaying"));
+    }
+
+    [Fact]
+    public void StatisticsAndGearAreKeptForTheNextScene()
+    {
+        using var host = Dungeon();
+        host.Do("1 e");
+        var power = host.Field("Sword", "Weapon.power");
+        host.Do("100 z");
+        var bars = new[] { ("HealthBar", "Slider.maxValue"), ("SpeedBar", "Slider.value"), ("StaminaBar", "Slider.value") };
+        var before = bars.Select(b => host.Number(b.Item1, b.Item2)).ToArray();
+        Assert.Equal(2, before.Count(v => v == 100 || v == 5 || v == 10));
+        host.Do("load \"Combat final\"");
+        // Max health, speed and max stamina are kept; health and stamina start full.
+        Assert.Contains(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Loaded at 0: H:{0} , Sp:{1} , St:{2}", before[0], before[1], before[2]), host.Do("3"));
+        Assert.Equal("Sword", host.Field("Assassin", "PlayerEquipment.equippedWeapon"));
+        Assert.Equal(power, host.Field("Sword", "Weapon.power"));
+        Assert.Equal(before[0], host.Number("HealthBar", "Slider.value"));
+        Assert.Equal(before[1], host.Number("SpeedBar", "Slider.value"));
+    }
+
+    [Fact]
+    public void StepDoorAndChestSoundAlwaysSwordAndShieldOnlyWhenHeld()
+    {
+        using var host = Dungeon();
+        host.Do("send Assassin Step");
+        Assert.Equal("Step", host.Field("Assassin", "AudioSource.lastOneShot"));
+        host.Do("send Assassin Sword");
+        host.Do("send Assassin Shield");
+        Assert.Equal("Step", host.Field("Assassin", "AudioSource.lastOneShot"));
+        host.Do("1 e");
+        host.Do("1");
+        host.Do("send Assassin Sword");
+        Assert.Equal("SwordSwing", host.Field("Assassin", "AudioSource.lastOneShot"));
+        host.Do("send Assassin Shield");
+        Assert.Equal("SwordSwing", host.Field("Assassin", "AudioSource.lastOneShot"));
+        host.Do("send Assassin Door");
+        Assert.Equal("Step", host.Field("Assassin", "AudioSource.lastOneShot"));
+    }
+
+    [Fact]
+    public void LightBiasRandomReachablePointAndRaycastsOnlyOnActiveObjects()
+    {
+        using var host = Dungeon();
+        host.Do("1");
+        Assert.Equal(-1, host.Number("Directional Light", "Light.shadowBias"));
+        var point = Host.Vector(host.Do("send GetPoint GetRandomPoint").Split("returned ")[1].Trim());
+        Assert.Equal(0, point[1], 3);
+        Assert.InRange(Host.Distance(point, new double[] { 0, 0, 0 }), 0, 5);
+        Assert.Contains("IsRaycastLocationValid returned True", host.Do("send Label IsRaycastLocationValid"));
+        host.Do("60 s");
+        Assert.Contains("IsRaycastLocationValid returned False", host.Do("send Label IsRaycastLocationValid"));
     }
 }
