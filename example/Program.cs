@@ -140,7 +140,7 @@ public static class Program
             return;
         }
         Console.WriteLine(target.name + " count=" + Engine.Objects.Count(o => o.name == objectName) + " active=" + target.activeInHierarchy + " position=" + target.transform.position + " rotation=" + target.transform.rotation
-            + " children=[" + string.Join(", ", Enumerable.Range(0, target.transform.childCount).Select(i => target.transform.GetChild(i).gameObject.name)) + "]");
+            + " children=[" + string.Join(", ", Enumerable.Range(0, target.transform.childCount).Select(i => target.transform.GetChild(i).gameObject).Select(c => c.name + (c.activeSelf ? "" : " (inactive)"))) + "]");
         foreach (var component in target.GetComponents<Component>())
         {
             var type = component.GetType();
