@@ -126,18 +126,8 @@ public static class Scenes
         Interact(chest.AddComponent<ChestEngine>(), 2);
         Prefabs["Chest"] = chest;
 
-        var door = Make("Door");
-        var doorScript = door.AddComponent<Door>();
-        Interact(doorScript, 2.5f);
-        doorScript.audiosource = door.AddComponent<AudioSource>();
-        doorScript.audioclip = Clip("DoorOpen");
-        Prefabs["Door"] = door;
-        var lockedDoor = Make("DoorLocked");
-        var lockedScript = lockedDoor.AddComponent<DoorLocked>();
-        Interact(lockedScript, 2.5f);
-        lockedScript.audiosource = lockedDoor.AddComponent<AudioSource>();
-        lockedScript.audioclip = Clip("DoorUnlock");
-        Prefabs["DoorLocked"] = lockedDoor;
+        Door<Door>("Door", "DoorOpen");
+        Door<DoorLocked>("DoorLocked", "DoorUnlock");
 
         foreach (var room in Rooms)
         {
@@ -154,6 +144,16 @@ public static class Scenes
             Prefabs["PhotonPlayer" + (i + 1)] = Player("PhotonPlayer" + (i + 1), NetworkedCharacters[i], true);
             Resources.Register("PhotonPrefabs/PhotonPlayer" + (i + 1), Prefabs["PhotonPlayer" + (i + 1)]);
         }
+    }
+
+    private static void Door<T>(string name, string clip) where T : Interactable, new()
+    {
+        var door = Make(name);
+        var script = door.AddComponent<T>();
+        Interact(script, 2.5f);
+        Field(script, "audiosource", door.AddComponent<AudioSource>());
+        Field(script, "audioclip", Clip(clip));
+        Prefabs[name] = door;
     }
 
     private static void Interact(Interactable interactable, float distance)

@@ -43,7 +43,7 @@ namespace UnityEngine.AI
         {
             NavMesh.Baked = Engine.Objects.Where(o => o.activeInHierarchy)
                 .SelectMany(o => o.components.OfType<Collider>())
-                .Where(c => c.enabled && !c.isTrigger && c.attachedRigidbody == null)
+                .Where(c => !c.isTrigger && c.attachedRigidbody == null)
                 .Select(c => c.bounds).ToList();
         }
     }

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -28,11 +27,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o)
         {
             return !(o is null) && !o.destroyed;
-        }
-
-        public override string ToString()
-        {
-            return name;
         }
 
         internal Object ShallowCopy()
@@ -200,12 +194,8 @@ namespace UnityEngine
 
     public enum PrimitiveType
     {
-        Sphere,
-        Capsule,
-        Cylinder,
         Cube,
-        Plane,
-        Quad
+        Plane
     }
 
     public class Component : Object
@@ -259,8 +249,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

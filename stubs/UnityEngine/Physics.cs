@@ -6,18 +6,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    [Flags]
     public enum RigidbodyConstraints
     {
         None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
         FreezeAll = 126
     }
 
@@ -25,8 +16,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool useGravity = true;
-        public bool isKinematic;
-        public float mass = 1;
         public RigidbodyConstraints constraints;
 
         /// <summary>One step of force away from the point, raised by upwardsModifier, fading to nothing at radius.</summary>
@@ -35,14 +24,13 @@ namespace UnityEngine
             var center = explosionPosition - Vector3.up * upwardsModifier;
             var away = transform.position - center;
             float falloff = Math.Max(0, 1 - away.magnitude / explosionRadius);
-            velocity += away.normalized * (explosionForce * falloff * Time.deltaTime / mass);
+            velocity += away.normalized * (explosionForce * falloff * Time.deltaTime);
         }
     }
 
     public class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
@@ -112,7 +100,7 @@ namespace UnityEngine
 
         private static List<Collider> Colliders()
         {
-            return Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            return Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToList();
         }
 
         /// <summary>Moves the bodies, stops falling ones on the first solid collider under them, then reports new contacts.</summary>
@@ -121,7 +109,7 @@ namespace UnityEngine
             var colliders = Colliders();
             foreach (var body in Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null).ToList())
             {
-                if (body.isKinematic || body.constraints == RigidbodyConstraints.FreezeAll)
+                if (body.constraints == RigidbodyConstraints.FreezeAll)
                 {
                     continue;
                 }

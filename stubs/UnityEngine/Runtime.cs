@@ -16,8 +16,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor
@@ -156,7 +155,6 @@ namespace UnityEngine
     /// <summary>Plays nothing; it keeps what it was last told to play.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public AudioClip lastOneShot { get; private set; }
 
