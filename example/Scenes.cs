@@ -336,7 +336,7 @@ public static class Scenes
 
     private static void Dungeon()
     {
-        var spawn = Arena(60);
+        var spawn = Arena(120);
         var loader = Make("LoadCharacter").AddComponent<LoadCharacter>();
         loader.spawnPoint = spawn;
         loader.characterPrefabs = new[] { Prefabs["Assassin"], Prefabs["Archer"], Prefabs["Mage"], Prefabs["Knight"] };

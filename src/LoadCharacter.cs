@@ -12,7 +12,7 @@ public class LoadCharacter : MonoBehaviour
         // characterPrefabs.
         int selectedCharacter = PlayerPrefs.GetInt("selectedCharacter");
         GameObject prefab = characterPrefabs[selectedCharacter];
-        // Named after its prefab, without "(Clone)", so that the boss finds it by name.
+        // Named after its prefab, without "(Clone)".
         Utils.Utils.FilterName(Instantiate(prefab, spawnPoint.position, Quaternion.identity));
     }
 }

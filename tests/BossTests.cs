@@ -41,8 +41,11 @@ public class BossTests
         Assert.Contains("Assassin shielded " + boss, host.Log);
         host.Do("10");
         Assert.True(host.Position(boss)[1] > 0.1);
-        host.Do("100");
-        Assert.Equal("True", host.Field(boss, "IABossScript.grounded"));
+        for (int i = 0; i < 30 && host.Field(boss, "IABossScript.grounded") == "False"; i++)
+        {
+            host.Do("10");
+        }
+        Assert.Equal(0, host.Position(boss)[1], 2);
         // Turned away and running, the character leaves it out of reach for more than 4 s.
         host.Do("mouse 960 100");
         host.Do("1");

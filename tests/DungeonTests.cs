@@ -273,10 +273,11 @@ public class DungeonTests
         Assert.Contains("Assassin shielded Squelette", host.Log);
         host.Do("10");
         Assert.True(host.Position("Squelette")[1] > 0.1);
-        // Stepping back, so that it cannot come down on the player.
-        host.Do("40 s");
-        host.Do("100");
-        Assert.Equal("True", host.Field("Squelette", "IAScript.grounded"));
+        // It lands in about a second, unless it comes back into the raised shield first.
+        for (int i = 0; i < 30 && host.Field("Squelette", "IAScript.grounded") == "False"; i++)
+        {
+            host.Do("10");
+        }
         Assert.Equal(0, host.Position("Squelette")[1], 2);
         Approach(host, 3.5);
         for (int i = 0; i < 100 && !host.Log.Contains("has died"); i++)

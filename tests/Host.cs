@@ -14,6 +14,7 @@ using System.Threading;
 public sealed class Host : IDisposable
 {
     private readonly Process _process;
+    private readonly Thread _reader;
     private readonly StringBuilder _output = new StringBuilder();
     private int _prompts;
     private bool _ended;
@@ -30,17 +31,19 @@ public sealed class Host : IDisposable
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "example.dll"));
         start.ArgumentList.Add(scene);
         _process = Process.Start(start);
-        new Thread(Read) { IsBackground = true }.Start();
+        var output = _process.StandardOutput;
+        _reader = new Thread(() => Read(output)) { IsBackground = true };
+        _reader.Start();
         Wait(1);
     }
 
     public string Log => Text(0);
 
-    private void Read()
+    private void Read(StreamReader output)
     {
         int c;
         char last = '\n';
-        while ((c = _process.StandardOutput.Read()) >= 0)
+        while ((c = output.Read()) >= 0)
         {
             lock (_output)
             {
@@ -177,6 +180,7 @@ public sealed class Host : IDisposable
             {
                 _process.Kill();
             }
+            _reader.Join(10000);
         }
         catch (InvalidOperationException)
         {

@@ -103,7 +103,7 @@ namespace UnityEngine
             return Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToList();
         }
 
-        /// <summary>Moves the bodies, stops falling ones on the first solid collider under them, then reports new contacts.</summary>
+        /// <summary>Moves the bodies, stops falling ones on the first solid static collider under them, then reports new contacts.</summary>
         internal static void Step()
         {
             var colliders = Colliders();
@@ -154,7 +154,7 @@ namespace UnityEngine
             float bottom = own.Count > 0 ? own.Min(b => b.min.y) : body.transform.position.y;
             var footprint = own.Count > 0 ? own[0] : new Bounds(body.transform.position, Vector3.zero);
             float? floor = null;
-            foreach (var other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body))
+            foreach (var other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null))
             {
                 var box = other.bounds;
                 bool under = box.max.y <= bottom + Contact && footprint.min.x + move.x <= box.max.x && footprint.max.x + move.x >= box.min.x
