@@ -23,7 +23,7 @@ public static class Program
             {
                 Run(Words(line));
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is FormatException || e is ArgumentException)
             {
                 Console.WriteLine("Unknown command: " + line);
             }

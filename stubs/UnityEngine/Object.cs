@@ -202,7 +202,7 @@ namespace UnityEngine
     {
         private GameObject _gameObject;
 
-        internal virtual void Attach(GameObject owner)
+        internal void Attach(GameObject owner)
         {
             _gameObject = owner;
             name = owner.name;
@@ -210,12 +210,6 @@ namespace UnityEngine
 
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject.transform;
-
-        public string tag
-        {
-            get => _gameObject.tag;
-            set => _gameObject.tag = value;
-        }
 
         public bool CompareTag(string value)
         {

@@ -2,7 +2,6 @@
 // A plain replacement written from the game's callers, not Unity itself; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine
@@ -258,11 +257,6 @@ namespace UnityEngine
         public int width;
         public int height;
         public int refreshRate;
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "{0} x {1} @ {2}Hz", width, height, refreshRate);
-        }
     }
 
     /// <summary>A stand-in display with a few modes.</summary>
