@@ -116,7 +116,7 @@ public class PlayerMotor : MonoBehaviour
 
         // Started by name, so renaming the Jump coroutine breaks this call without a compile
         // error.
-        if(Input.GetKeyDown(inputJump))
+        if(Input.GetKeyDown(inputJump) && isGrounded())
             StartCoroutine("Jump");
 
         // Each key has a press branch and a release branch so animator flags are cleared in the
@@ -346,9 +346,7 @@ public class PlayerMotor : MonoBehaviour
             if (isMultijoueur && !PV.IsMine)
                 return;
             
-            // The forward-right diagonal uses full runSpeed on both axes, while the other three
-            // diagonals use half.
-            transform.Translate(runSpeed * Time.deltaTime, 0, runSpeed * Time.deltaTime);
+            transform.Translate(runSpeed/2 * Time.deltaTime, 0, runSpeed/2 * Time.deltaTime);
         }
 
         if (Input.GetKey(inputLeft) && Input.GetKey(inputFront))
@@ -403,7 +401,7 @@ public class PlayerMotor : MonoBehaviour
         if (isBackwardRight && !(isRunningBack && isRunningRight))
            animator.SetBool(isBackwardRightHash, false);
 
-        if (isBackwardLeft && !(isRunning && IsRunningLeft))
+        if (isBackwardLeft && !(isRunningBack && IsRunningLeft))
             animator.SetBool(isBackwardLeftHash, false);
     }
 
@@ -536,11 +534,12 @@ public class PlayerMotor : MonoBehaviour
     IEnumerator Jump()
     {
         animator.SetBool(isJumpingHash, true);
-        // Only the vertical velocity is replaced, keeping horizontal velocity; no grounded check
-        // is made, so pressing jump in the air works too.
+        // Only the vertical velocity is replaced, keeping horizontal velocity. Update starts a jump
+        // only on the ground, and a remote copy is launched by its owner alone.
         Vector3 velocity = this.gameObject.GetComponent<Rigidbody>().velocity;
         velocity.y = jumpSpeed.y;
-        this.gameObject.GetComponent<Rigidbody>().velocity = velocity;
+        if (!isMultijoueur || PV.IsMine)
+            this.gameObject.GetComponent<Rigidbody>().velocity = velocity;
         yield return new WaitForSeconds(1.0f);
         animator.SetBool(isJumpingHash, false);
     }

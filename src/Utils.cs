@@ -266,15 +266,15 @@ public class Utils : MonoBehaviour
             if(obj.CompareTag("Weapon"))
             {
                 obj.transform.position = parent.transform.position + parent.transform.forward.normalized * 0.1f;
-                obj.transform.rotation = new Quaternion();
-                obj.transform.rotation *= new Quaternion(0, 0, 90, 0);
+                obj.transform.rotation = Quaternion.identity;
+                obj.transform.rotation *= Quaternion.Euler(0, 0, 90);
             }
 
             else if(obj.CompareTag("Shield"))
             {
                 obj.transform.position = parent.transform.position + parent.transform.right.normalized * (-0.1f);
-                obj.transform.rotation = new Quaternion();
-                obj.transform.rotation *= new Quaternion(140, 105, 0, 0);
+                obj.transform.rotation = Quaternion.identity;
+                obj.transform.rotation *= Quaternion.Euler(140, 105, 0);
             }
 
             else if(obj.CompareTag("Totem"))

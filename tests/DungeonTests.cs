@@ -66,6 +66,11 @@ public class DungeonTests
         host.Do("1");
         host.Do("10 space");
         Assert.True(host.Position("Assassin")[1] > 0.5);
+        // Pressed again over a unit up, space does not launch it again.
+        host.Do("9");
+        host.Do("1 space");
+        host.Do("10");
+        Assert.True(host.Position("Assassin")[1] < 1.4);
         host.Do("60");
         Assert.Equal(0, host.Position("Assassin")[1], 2);
         host.Do("1 mouse 0");
@@ -95,6 +100,7 @@ public class DungeonTests
         Assert.Equal("RGBA(0.000, 1.000, 0.000, 1.000)", host.Field("Label", "Text.color"));
         host.Do("1 e");
         Assert.Equal("Sword", host.Field("Assassin", "PlayerEquipment.equippedWeapon"));
+        Assert.Equal(new[] { 0, 0, 0.71, 0.71 }, host.Rotation("Sword"));
         Assert.Equal(Math.Round(10 + 10 * sword / 100.0, 3), host.Number("PowerBar", "Slider.value"));
         // The Axe lies three steps to the right; swapping it in drops the Sword.
         host.Do("50 d");

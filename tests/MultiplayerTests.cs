@@ -24,7 +24,7 @@ public class MultiplayerTests
         Assert.Contains("children=[Assassin, Main Camera, HUD,", host.Inspect("PhotonPlayer1(Clone)"));
         Assert.Contains("children=[Knight, Main Camera (inactive), ItemStats,", host.Inspect("PhotonPlayer2"));
         var remote = host.Position("Knight");
-        host.Do("50 z");
+        host.Do("50 z,space");
         Assert.Equal(3, host.Position("Assassin")[2], 1);
         Assert.Equal(remote, host.Position("Knight"));
     }

@@ -303,11 +303,6 @@ namespace UnityEngine
                 && min.y <= other.max.y + margin && max.y >= other.min.y - margin
                 && min.z <= other.max.z + margin && max.z >= other.min.z - margin;
         }
-
-        public bool Contains(Vector3 point)
-        {
-            return point.x > min.x && point.x < max.x && point.y > min.y && point.y < max.y && point.z > min.z && point.z < max.z;
-        }
     }
 
     public static class Mathf

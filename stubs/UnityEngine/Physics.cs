@@ -180,19 +180,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Whether a ray from origin meets a solid collider within maxDistance; colliders holding the origin are passed over.</summary>
+        /// <summary>
+        /// Whether a ray from origin meets a solid collider that starts ahead of it, within the contact skin, and within
+        /// maxDistance. A collider holding the origin, like a body's own collider above its pivot, is passed over.
+        /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
         {
             var dir = direction.normalized;
             foreach (var collider in Colliders().Where(c => !c.isTrigger))
             {
                 var box = collider.bounds;
-                if (box.Contains(origin))
-                {
-                    continue;
-                }
-                float near = 0;
-                float far = maxDistance;
+                float near = float.NegativeInfinity;
+                float far = float.PositiveInfinity;
                 bool hit = true;
                 for (int axis = 0; axis < 3 && hit; axis++)
                 {
@@ -211,7 +210,7 @@ namespace UnityEngine
                     far = Math.Min(far, Math.Max(t1, t2));
                     hit = near <= far;
                 }
-                if (hit)
+                if (hit && near >= -Contact && near <= maxDistance)
                 {
                     return true;
                 }
