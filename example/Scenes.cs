@@ -135,8 +135,8 @@ public static class Scenes
         }
 
         Prefabs["Squelette"] = Enemy("Squelette", "Enemy", 10, 15, 2, 2, 2f, "Blade", 0.3f, 0.6f);
-        Prefabs["Golem"] = Enemy("Golem", "Boss", 60, 30, 5, 3, 3f, "Fist", 0.5f, 0.9f);
-        Prefabs["Wizard"] = Enemy("Wizard", "Boss", 60, 25, 5, 3, 3f, "Staff", 0.5f, 0.9f);
+        Prefabs["Golem"] = Enemy("Golem", "Boss", 60, 30, 5, 3, 1.5f, "Fist", 0.5f, 0.9f);
+        Prefabs["Wizard"] = Enemy("Wizard", "Boss", 60, 25, 5, 3, 1.5f, "Staff", 0.5f, 0.9f);
 
         for (int i = 0; i < Characters.Length; i++)
         {

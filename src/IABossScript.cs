@@ -79,7 +79,7 @@ public class IABossScript : MonoBehaviour
             // timer to 4 means it must be out of range for 4 s before it can run.
             if (distance < attackRange)
             {
-                agent.speed = InitialSpeed;
+                agent.speed = 0;
                 timer = 4;
                 animator.SetBool(isRunningHash, false);
                 animator.SetBool(isWalkingHash, false);

@@ -194,7 +194,7 @@ public class IAScript : MonoBehaviour
         _attackingStatus = true;
         animator.enabled = false;
         _agent.enabled = false;
-        StopCoroutine(AttackPlayer());
+        StopCoroutine("AttackPlayer");
         yield return new WaitForEndOfFrame();
         _rigidbody.AddExplosionForce(400, knocker.transform.position, 5000, 1);
         // Cleared after the push, so only a contact made after it can end the knock.

@@ -53,9 +53,10 @@ public class PotionEngine : MonoBehaviour
                 {
                     player.GetComponent<PlayerStatistics>().ApplyBonusStamina(Random.Range(bonusStamina - 1, bonusStamina + 2));
                 }
-                // The loop keeps going after Destroy, which only takes effect at frame end, so two
-                // players in range the same frame can both receive a bonus.
+                // Destroy only takes effect at frame end, so the loop stops here: one player takes
+                // the bonus.
                 Destroy(gameObject);
+                break;
             }
             else if (distance < _distance)
             {

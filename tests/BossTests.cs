@@ -31,7 +31,13 @@ public class BossTests
         bool knocked = false;
         for (int i = 0; i < 150 && !knocked; i++)
         {
-            host.Do(Host.Distance(host.Position("Assassin"), host.Position(boss)) < 2.5 ? "2 mouse 1" : "2");
+            // It stands still while it attacks: the character steps back, then comes in with the shield raised.
+            if (host.Field(boss, "Animator.parameters").Contains("isAttack=True"))
+            {
+                host.Do("20 s");
+                host.Do("20 z,mouse 1");
+            }
+            host.Do("2");
             knocked = host.Field(boss, "IABossScript.grounded") == "False";
         }
         Assert.True(Math.Abs(host.Rotation(boss)[1]) > 0.95);

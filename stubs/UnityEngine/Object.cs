@@ -258,12 +258,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             var method = Engine.FindMethod(GetType(), methodName);
-            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
+            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
+        public void StopCoroutine(string methodName)
         {
-            Engine.StopCoroutine(this, routine);
+            Engine.StopCoroutine(this, methodName);
         }
 
         public void Invoke(string methodName, float time)
@@ -283,6 +283,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string name;
         internal object waiting;
         internal int readyFrame;
         internal float readyTime;

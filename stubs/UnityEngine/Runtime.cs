@@ -145,6 +145,14 @@ namespace UnityEngine
         {
             _bools[id] = value;
         }
+
+        internal void Rebind()
+        {
+            foreach (var id in _bools.Keys.ToList())
+            {
+                _bools[id] = false;
+            }
+        }
     }
 
     public class AudioClip : Object
