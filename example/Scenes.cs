@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Equipment.Enemies;
 using GameResources;
 using Menu;
@@ -314,11 +315,7 @@ public static class Scenes
         var controller = Make("GameController", tag: "GameController");
         controller.AddComponent<GetGameObjectsByTag>();
         var dictionary = controller.AddComponent<GameDictionary>();
-        foreach (var name in Weapons)
-        {
-            Field(dictionary, char.ToLowerInvariant(name[0]) + name.Replace(" ", "").Substring(1), Prefabs[name]);
-        }
-        foreach (var name in Shields)
+        foreach (var name in Weapons.Concat(Shields))
         {
             Field(dictionary, char.ToLowerInvariant(name[0]) + name.Replace(" ", "").Substring(1), Prefabs[name]);
         }
@@ -334,12 +331,17 @@ public static class Scenes
         return Make(spawnName).transform;
     }
 
-    private static void Dungeon()
+    /// <summary>Spawns the chosen character there, from the four character prefabs.</summary>
+    private static void SpawnChosenCharacter(Transform spawn)
     {
-        var spawn = Arena(120);
         var loader = Make("LoadCharacter").AddComponent<LoadCharacter>();
         loader.spawnPoint = spawn;
         loader.characterPrefabs = new[] { Prefabs["Assassin"], Prefabs["Archer"], Prefabs["Mage"], Prefabs["Knight"] };
+    }
+
+    private static void Dungeon()
+    {
+        SpawnChosenCharacter(Arena(120));
 
         var map = Make("Map");
         map.AddComponent<NavMeshSurface>();
@@ -391,10 +393,7 @@ public static class Scenes
 
     private static void BossFight()
     {
-        var spawn = Arena(80);
-        var loader = Make("LoadCharacter").AddComponent<LoadCharacter>();
-        loader.spawnPoint = spawn;
-        loader.characterPrefabs = new[] { Prefabs["Assassin"], Prefabs["Archer"], Prefabs["Mage"], Prefabs["Knight"] };
+        SpawnChosenCharacter(Arena(80));
         var boss = Make("BossGeneration").AddComponent<BossGeneration>();
         boss.SpawnPoint = Make("BossSpawnPoint", null, 0, 0, 15).transform;
         boss.Golem = Prefabs["Golem"];

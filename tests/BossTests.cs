@@ -21,8 +21,7 @@ public class BossTests
     [Fact]
     public void BossChasesAttacksIsKnockedBackAndRunsAfterAFleeingCharacter()
     {
-        using var host = new Host("Début");
-        host.Do("1");
+        using var host = DungeonTests.Dungeon();
         host.Do("50 q");
         host.Do("1 e");
         host.Do("load \"Combat final\"");

@@ -12,7 +12,8 @@ public class DungeonTests
         "Reinforced Heater Shield", "Golden Shield"
     };
 
-    private static Host Dungeon()
+    /// <summary>The dungeon as the host loads it, one frame on; the other test classes start there too.</summary>
+    internal static Host Dungeon()
     {
         var host = new Host("Début");
         host.Do("1");

@@ -81,8 +81,7 @@ public class MenuTests
     [Fact]
     public void EndMenuGoesBackToTheMenu()
     {
-        using var host = new Host("Début");
-        host.Do("1");
+        using var host = DungeonTests.Dungeon();
         host.Do("send EndMenu MainMenu");
         host.Do("1");
         Assert.True(host.Exists("MainMenu"));

@@ -6,8 +6,7 @@ public class RuleTests
     [Fact]
     public void ArmorStopsWeakHitsAndBonusesAreCappedOrReplaced()
     {
-        using var host = new Host("Début");
-        host.Do("1");
+        using var host = DungeonTests.Dungeon();
         host.Do("send Assassin TakeDamage 5");
         host.Do("send Squelette TakeDamage 2");
         host.Do("1");
@@ -27,8 +26,7 @@ public class RuleTests
     [Fact]
     public void DroppedGearWaitsBeforeItCanBeTakenAgainAndTheWeaponKeyDropsAShieldWhenNoWeaponIsHeld()
     {
-        using var host = new Host("Début");
-        host.Do("1");
+        using var host = DungeonTests.Dungeon();
         host.Do("1 e");
         host.Do("1 r");
         host.Do("1 e");
