@@ -41,10 +41,7 @@ namespace UnityEngine.AI
         /// <summary>Bakes the tops of the scene's solid colliders that no rigidbody moves.</summary>
         public void BuildNavMesh()
         {
-            NavMesh.Baked = Engine.Objects.Where(o => o.activeInHierarchy)
-                .SelectMany(o => o.components.OfType<Collider>())
-                .Where(c => !c.isTrigger && c.attachedRigidbody == null)
-                .Select(c => c.bounds).ToList();
+            NavMesh.Baked = Physics.Colliders().Where(c => !c.isTrigger && c.attachedRigidbody == null).Select(c => c.bounds).ToList();
         }
     }
 

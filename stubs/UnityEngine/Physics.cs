@@ -98,7 +98,7 @@ namespace UnityEngine
             _touching.Clear();
         }
 
-        private static List<Collider> Colliders()
+        internal static List<Collider> Colliders()
         {
             return Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToList();
         }
