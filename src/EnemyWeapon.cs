@@ -77,19 +77,19 @@ public class EnemyWeapon : MonoBehaviour
     {
         if (_isAttack)
         {
-            GameObject gameObject = collision.gameObject;
-            if (gameObject != _owner)
+            GameObject target = collision.gameObject;
+            if (target != _owner)
             {
-                if (gameObject.CompareTag("Enemy") || gameObject.CompareTag("Player"))
+                if (target.CompareTag("Enemy") || target.CompareTag("Player"))
                 {
-                    if (Utils.Utils.ExistInList(_collided, gameObject))
+                    if (Utils.Utils.NotInList(_collided, target))
                     {
                         Debug.Log(_owner.name  + " attacked " + collision.gameObject.name);
 
-                        _statistics.Attack(gameObject);
+                        _statistics.Attack(target);
                         // Each hit schedules removal after _delay, and the same target is gated by
                         // _collided until then.
-                        StartCoroutine(AddAndRemove(gameObject));
+                        StartCoroutine(AddAndRemove(target));
                     }
                 }
             }

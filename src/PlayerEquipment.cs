@@ -227,8 +227,8 @@ public class PlayerEquipment : MonoBehaviour
         }
         else if (item.CompareTag("Key"))
         {
-            int _nbKeys = equippedKeys.Count;
-            if (_nbKeys < 3 && !equippedKeys.Contains(item))
+            int nbKeys = equippedKeys.Count;
+            if (nbKeys < 3 && !equippedKeys.Contains(item))
             {
                 equippedKeys.Add(item);
                 audiosource.Play();
@@ -247,17 +247,17 @@ public class PlayerEquipment : MonoBehaviour
                 item.transform.rotation *= Quaternion.Euler(0, 0, 0);
                 // Offsets follow the belt's own axes. The first key sits 0.15 along -right and
                 // 0.22 along forward from the hips.
-                if (_nbKeys == 0)
+                if (nbKeys == 0)
                 {
                     item.transform.position += _belt.transform.right.normalized * -0.15f + _belt.transform.forward.normalized * 0.22f + _belt.transform.up.normalized * 0;
                     item.transform.rotation *= Quaternion.Euler(8, -20, 0);
                 }
-                else if (_nbKeys == 1)
+                else if (nbKeys == 1)
                 {
                     item.transform.position += _belt.transform.right.normalized * -0.25f + _belt.transform.forward.normalized * 0.185f + _belt.transform.up.normalized * 0;
                     item.transform.rotation *= Quaternion.Euler(5, -45, 10);
                 }
-                else if (_nbKeys == 2)
+                else if (nbKeys == 2)
                 {
                     item.transform.position += _belt.transform.right.normalized * -0.075f + _belt.transform.forward.normalized * 0.225f + _belt.transform.up.normalized * 0;
                     item.transform.rotation *= Quaternion.Euler(5, -20, -10);

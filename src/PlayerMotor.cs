@@ -385,7 +385,7 @@ public class PlayerMotor : MonoBehaviour
     }
 
     private void StopRunning(bool isWalking, bool isRunning, bool isRunningBack, bool isForwardRight, bool isForwardLeft, 
-        bool isBackwardRight, bool isBackwardLeft, bool isRunningRight, bool IsRunningLeft)
+        bool isBackwardRight, bool isBackwardLeft, bool isRunningRight, bool isRunningLeft)
     {
         // Clears isRunning whenever the run key is up, since either operand being true triggers
         // the reset.
@@ -395,13 +395,13 @@ public class PlayerMotor : MonoBehaviour
         if (isForwardRight && !(isRunning && isRunningRight))
             animator.SetBool(isForwardRightHash, false);
 
-        if (isForwardLeft && !(isRunning && IsRunningLeft))
+        if (isForwardLeft && !(isRunning && isRunningLeft))
             animator.SetBool(isForwardLeftHash, false);
 
         if (isBackwardRight && !(isRunningBack && isRunningRight))
            animator.SetBool(isBackwardRightHash, false);
 
-        if (isBackwardLeft && !(isRunningBack && IsRunningLeft))
+        if (isBackwardLeft && !(isRunningBack && isRunningLeft))
             animator.SetBool(isBackwardLeftHash, false);
     }
 

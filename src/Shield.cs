@@ -105,7 +105,7 @@ public class Shield : MonoBehaviour
         if (!go.CompareTag("Player") && !go.CompareTag("Enemy") && !go.CompareTag("Boss"))
             return;
 
-        if (!Utils.Utils.ExistInList(collided, go))
+        if (!Utils.Utils.NotInList(collided, go))
             return;
 
         // Pushes are run as coroutines on this shield, so disabling or destroying the shield cuts

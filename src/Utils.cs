@@ -32,7 +32,7 @@ public class Utils : MonoBehaviour
     /// <summary>
     /// Returns true when obj is not found, since i reaches count only if no element matched.
     /// </summary>
-    public static bool ExistInList(List<GameObject> list, GameObject obj)
+    public static bool NotInList(List<GameObject> list, GameObject obj)
     {
         int i, count = list.Count;
         for(i=0; i<count && list[i] != obj; i++)

@@ -107,7 +107,7 @@ public class Weapon : MonoBehaviour
         if(!_isAttacking)
             return;
 
-        if (!Utils.Utils.ExistInList(collided, collision.gameObject))
+        if (!Utils.Utils.NotInList(collided, collision.gameObject))
             return;
 
         Debug.Log(owner.name + " attacked " + collision.gameObject.name);
