@@ -19,17 +19,17 @@ public class CharacterController : MonoBehaviour
     {
         // Shift selects sprintSpeed, otherwise speed. Scaling by deltaTime makes both units per
         // second, independent of frame rate.
-        float speed2 = 1.0f;
+        float currentSpeed = 1.0f;
         if (Input.GetKey(KeyCode.LeftShift))
         {
-            speed2 = sprintSpeed;
+            currentSpeed = sprintSpeed;
         }
         else
         {
-            speed2 = speed;
+            currentSpeed = speed;
         }
-        translation = Input.GetAxis("Vertical") * speed2 * Time.deltaTime; //move forward
-        straffe = Input.GetAxis("Horizontal") * speed2 * Time.deltaTime;
+        translation = Input.GetAxis("Vertical") * currentSpeed * Time.deltaTime; //move forward
+        straffe = Input.GetAxis("Horizontal") * currentSpeed * Time.deltaTime;
         transform.Translate(straffe, 0, translation);
 
         // Escape frees the cursor; only Start locks it.

@@ -9,7 +9,7 @@ public class PlaneCoordinates : MonoBehaviour
 {
     List<Vector3> globalVertices ;
     List<Vector3> localVertices ;
-    public static List<Vector3> cornerVectices;
+    public static List<Vector3> cornerVertices;
     private List<int> cornerIDs;
 
     // Start is called before the first frame update
@@ -24,7 +24,7 @@ public class PlaneCoordinates : MonoBehaviour
         corners.Add(120);
         cornerIDs = corners;
         globalVertices = new List<Vector3>();
-        cornerVectices = new List<Vector3>();
+        cornerVertices = new List<Vector3>();
         GetVertices();
         // Cleared so Update does not recompute on the first frame for the setup just done.
         transform.hasChanged = false ;
@@ -54,21 +54,21 @@ public class PlaneCoordinates : MonoBehaviour
         }
 
         // Cleared in place so callers holding the list from GetCorner see the new values.
-        cornerVectices.Clear();
+        cornerVertices.Clear();
         foreach ( int i in cornerIDs )
         {
-            cornerVectices.Add( globalVertices[i] );
+            cornerVertices.Add( globalVertices[i] );
         }
     }
 
     public static List<Vector3> GetCorner() 
     {
-        return cornerVectices;
+        return cornerVertices;
     }
 
     private void OnDrawGizmosSelected()
     {
-        if ( globalVertices == null || cornerVectices == null ) return;
+        if ( globalVertices == null || cornerVertices == null ) return;
 
         // Set color to yellow and draw a sphere for evry vertices
         Gizmos.color = Color.yellow;
@@ -78,7 +78,7 @@ public class PlaneCoordinates : MonoBehaviour
         }
         // set color to green and draw a sphere for every corner
         Gizmos.color = Color.green ;
-        foreach ( Vector3 v in cornerVectices )
+        foreach ( Vector3 v in cornerVertices )
         {
             Gizmos.DrawSphere( v, 0.5f );
         }

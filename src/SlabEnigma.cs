@@ -9,7 +9,7 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class SlabEnigma : MonoBehaviour
 {
-    private int _l;
+    private int _slabCount;
     private int _count;
     private List<GameObject> _slabs;
     private GetGameObjectsByTag _getGameObjectsByTag;
@@ -20,10 +20,10 @@ public class SlabEnigma : MonoBehaviour
     {
         _count = 0;
         _getGameObjectsByTag = GameObject.FindWithTag("GameController").GetComponent<GetGameObjectsByTag>();
-        _l = transform.childCount;
+        _slabCount = transform.childCount;
         _slabs = new List<GameObject>();
         
-        for(int i = 0; i < _l; i++)
+        for(int i = 0; i < _slabCount; i++)
         {
             _slabs.Add(transform.GetChild(i).gameObject);
         }
@@ -34,9 +34,9 @@ public class SlabEnigma : MonoBehaviour
     
     public void Slabbed(GameObject slab)
     {
-        // The last slab is not compared, so once _l-1 are correct any remaining press completes
+        // The last slab is not compared, so once _slabCount-1 are correct any remaining press completes
         // the puzzle.
-        if (_count < _l-1)
+        if (_count < _slabCount-1)
         {
             if (_slabs[_count] == slab)
             {

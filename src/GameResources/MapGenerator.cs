@@ -216,9 +216,9 @@ namespace GameResources
         {
             yield return new WaitForEndOfFrame();
             var objects = GameObject.FindGameObjectsWithTag("Untagged");
-            foreach (var variable in objects)
+            foreach (var obj in objects)
             {
-                variable.isStatic = false;
+                obj.isStatic = false;
             }
             
             if (_surface != null)
