@@ -41,7 +41,7 @@ public class AIHealthBar : MonoBehaviour
   
   private IEnumerator SearchGameController()
   {
-    _getGameObjectsByTag = _getGameObjectsByTag = GameObject.FindWithTag("GameController").GetComponent<GetGameObjectsByTag>();
+    _getGameObjectsByTag = GameObject.FindWithTag("GameController").GetComponent<GetGameObjectsByTag>();
     while (_getGameObjectsByTag == null)
     {
       _getGameObjectsByTag = GameObject.FindWithTag("GameController").GetComponent<GetGameObjectsByTag>();

@@ -38,6 +38,6 @@ public class ChestEngine : Interactable
         }
         
         Vector3 pos = gameObject.transform.position;
-        Instantiate(loot, new Vector3(pos.x, pos.y+4, pos.z), Quaternion.Inverse(Quaternion.identity));
+        Instantiate(loot, new Vector3(pos.x, pos.y+4, pos.z), Quaternion.identity);
     }
 }

@@ -195,9 +195,6 @@ public class PlayerMotor : MonoBehaviour
 
     private bool isGrounded()
     {
-
-        Bounds bounds = playerCollider.bounds;
-
         // Casts one unit straight down from the pivot, so the result depends on where the pivot
         // sits relative to the feet.
         return Physics.Raycast(transform.position, Vector3.down, 1);

@@ -23,10 +23,9 @@ public class Totem : Interactable
     public override void Used(GameObject user)
     {
         used = true;
-        GameObject totem = gameObject;
-        SetChild.UnsetChild(totem);
-        totem.transform.Find("TotemLight").gameObject.SetActive(false);
-        totem.GetComponent<MeshFilter>().mesh = jarEmpty;
+        SetChild.UnsetChild(gameObject);
+        transform.Find("TotemLight").gameObject.SetActive(false);
+        GetComponent<MeshFilter>().mesh = jarEmpty;
         audiosource.PlayOneShot(drink, 0.8f);
         // Removes only this component, leaving the emptied jar in the scene.
         Destroy(this);
