@@ -6,7 +6,7 @@ public class CharacterController : MonoBehaviour
     public float sprintSpeed = 1000.0f;
 
     private float translation;
-    private float straffe;
+    private float strafe;
 
     // Use this for initialization
     void Start()
@@ -29,8 +29,8 @@ public class CharacterController : MonoBehaviour
             currentSpeed = speed;
         }
         translation = Input.GetAxis("Vertical") * currentSpeed * Time.deltaTime; //move forward
-        straffe = Input.GetAxis("Horizontal") * currentSpeed * Time.deltaTime;
-        transform.Translate(straffe, 0, translation);
+        strafe = Input.GetAxis("Horizontal") * currentSpeed * Time.deltaTime;
+        transform.Translate(strafe, 0, translation);
 
         // Escape frees the cursor; only Start locks it.
         if (Input.GetKeyDown("escape"))
