@@ -51,8 +51,6 @@ public class PlayerMotor : MonoBehaviour
     /// </summary>
     public static bool isMultijoueur = false;
 
-    private CapsuleCollider playerCollider;
-
     public float deadZone;
 
     public Camera playerCamera;
@@ -61,7 +59,6 @@ public class PlayerMotor : MonoBehaviour
     private void Start()
     {
         animator = GetComponent<Animator>();
-        playerCollider = GetComponent<CapsuleCollider>();
         // Overwrites any Inspector value on start, so the aiming dead zone is always one unit.
         deadZone = 1f;
 
