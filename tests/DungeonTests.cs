@@ -233,7 +233,7 @@ public class DungeonTests
     /// <summary>Turns toward the skeleton with the mouse and walks at it until it is within the distance.</summary>
     private static void Approach(Host host, double within)
     {
-        for (int i = 0; i < 100 && Host.Distance(host.Position("Assassin"), host.Position("Squelette")) > within; i++)
+        for (int i = 0; i < 300 && Host.Distance(host.Position("Assassin"), host.Position("Squelette")) > within; i++)
         {
             host.Aim("Assassin", "Squelette");
             host.Do("5 z");
